@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class rocketmove : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+
+}
