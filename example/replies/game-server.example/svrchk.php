@@ -1,0 +1,1 @@
+XYZ|105|-|7|2|-|Welcome back, commander|0
