@@ -53,6 +53,7 @@ public class raytest: MonoBehaviour
         
         if(numFound>0)
         {
+            detectednpc=overlapResults[0].gameObject;
 	    }
     }
 

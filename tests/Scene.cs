@@ -26,6 +26,12 @@ namespace Tests
 			return output.ToString();
 		}
 
+		/// <summary>Runs a script of example/scripts, as the README starts it.</summary>
+		public static string RunExample(string name, [System.Runtime.CompilerServices.CallerFilePath] string here = "")
+		{
+			return Run(File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "..", "example", "scripts", name)));
+		}
+
 		/// <summary>Writes the reply file of a host, path and query, and starts the game-server stand-in as the proxy.</summary>
 		public static void Reply(string hostPathQuery, string text)
 		{
