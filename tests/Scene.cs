@@ -14,13 +14,16 @@ namespace Tests
 		static GameServer.Server server;
 		public static readonly string Replies = Path.Combine(Path.GetTempPath(), "game-replies-" + Environment.ProcessId);
 
-		/// <summary>Runs the script on a new scene and gives back all that was printed.</summary>
+		/// <summary>Runs the script on a new scene (the store's and ads' listeners of earlier scenes dropped) and gives back all that was printed.</summary>
 		public static string Run(string script)
 		{
 			StringWriter output = new StringWriter();
 			TextWriter oldOut = Console.Out, oldErr = Console.Error;
 			Console.SetOut(output);
 			Console.SetError(output);
+			foreach (Type service in new[] { typeof(EasyMobile.InAppPurchasing), typeof(EasyMobile.Advertising) })
+				foreach (System.Reflection.FieldInfo f in service.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 			try { new Host().Run(new StringReader(script.Replace("\n    ", "\n").Replace("\n\t\t\t", "\n"))); }
 			finally { Console.SetOut(oldOut); Console.SetError(oldErr); }
 			return output.ToString();

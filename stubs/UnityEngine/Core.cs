@@ -239,9 +239,11 @@ namespace UnityEngine
 		/// <summary>Raised each frame after the coroutines, with the frame's step (the tween stand-in runs on it).</summary>
 		public static event Action<float> frameTick;
 
-		/// <summary>Starts anew: the objects of the scene before are gone (destroyed) and time starts again.</summary>
+		/// <summary>Starts anew: the scene before is unloaded (OnDisable, then destroyed) and time starts again.</summary>
 		public static void Reset()
 		{
+			foreach (MonoBehaviour b in All<MonoBehaviour>())
+				Message(b, "OnDisable");
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
