@@ -9,6 +9,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,7 +45,8 @@ namespace Example
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) return;
 			Console.WriteLine("> " + line);
-			string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			MatchCollection tokens = Regex.Matches(line, "\"[^\"]*\"|\\S+");
+			string[] words = tokens.Select(t => t.Value.Trim('"')).ToArray();
 			string command = words[0];
 			if (command != "make" && command != "prefab" && command != "set" && EngineLoop.loading) EngineLoop.EndLoad();
 			try
@@ -52,10 +54,10 @@ namespace Example
 				switch (command)
 				{
 					case "make": case "prefab": Make(words, command == "prefab"); break;
-					case "set": Set(words[1], words[2], Rest(line, 3)); break;
-					case "send": Send(Find(words[1]), words[2], words.Length > 3 ? Rest(line, 3) : null); break;
+					case "set": Set(words[1], words[2], line.Substring(tokens[3].Index)); break;
+					case "send": Send(Find(words[1]), words[2], words.Length > 3 ? line.Substring(tokens[3].Index) : null); break;
 					case "click": Find(words[1]).GetComponent<Button>().onClick.Invoke(); break;
-					case "block": Block(words, line); break;
+					case "block": Block(words); break;
 					case "frames": Frames(int.Parse(words[1]), words.Length > 2 ? float.Parse(words[2], Inv) : step); break;
 					case "web": Web(words.Length > 1 ? float.Parse(words[1], Inv) : step); break;
 					case "print": for (int i = 2; i < words.Length; i++) Print(words[1], words[i]); if (words.Length == 2) Print(words[1], null); break;
@@ -67,14 +69,6 @@ namespace Example
 			{
 				Console.WriteLine("host error: " + e.Message);
 			}
-		}
-
-		static string Rest(string line, int skipWords)
-		{
-			string rest = line;
-			for (int i = 0; i < skipWords; i++)
-				rest = rest.Substring(rest.IndexOf(' ')).TrimStart();
-			return rest;
 		}
 
 		void Make(string[] words, bool asset)
@@ -249,7 +243,7 @@ namespace Example
 			go.SendMessage(method, arg);
 		}
 
-		static void Block(string[] words, string line)
+		static void Block(string[] words)
 		{
 			plyBlox blox = Find(words[1]).GetComponent<plyBlox>();
 			if (blox == null) throw new ArgumentException(words[1] + " has no plyBlox");
@@ -342,7 +336,7 @@ namespace Example
 				case IEnumerable list: return "[" + string.Join(", ", list.Cast<object>().Select(x => Format(x, depth + 1))) + "]";
 			}
 			Type type = value.GetType();
-			if (type.IsPrimitive || type.IsEnum || type.Namespace == "UnityEngine" || depth > 2) return System.Convert.ToString(value, Inv);
+			if (type.IsPrimitive || type.IsEnum || type.Namespace == "UnityEngine" || depth > 3) return System.Convert.ToString(value, Inv);
 			return "{" + string.Join(", ", type.GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + "=" + Format(f.GetValue(value), depth + 1))) + "}";
 		}
 
