@@ -130,14 +130,7 @@ namespace Example
 		/// <summary>Sets the member path from segs[i] on, making missing objects and list items; returns the holder (boxed for a struct).</summary>
 		static object Assign(object holder, Type holderType, string[] segs, int i, string text)
 		{
-			string name = segs[i];
-			int index = -1;
-			if (name.EndsWith("]"))
-			{
-				index = int.Parse(name.Substring(name.IndexOf('[') + 1).TrimEnd(']'));
-				name = name.Substring(0, name.IndexOf('['));
-			}
-			MemberInfo member = Member(holderType, name);
+			MemberInfo member = Member(holderType, Segment(segs[i], out int index));
 			Type valueType = TypeOf(member);
 			object value = Get(member, holder);
 			bool last = i == segs.Length - 1;
@@ -170,6 +163,14 @@ namespace Example
 			if (member is FieldInfo f) f.SetValue(holder, value);
 			else ((PropertyInfo)member).SetValue(holder, value);
 			return holder;
+		}
+
+		/// <summary>A member's name, and its index where the segment is "name[index]" (else -1).</summary>
+		static string Segment(string segment, out int index)
+		{
+			int open = segment.IndexOf('[');
+			index = open < 0 ? -1 : int.Parse(segment.Substring(open + 1).TrimEnd(']'));
+			return open < 0 ? segment : segment.Substring(0, open);
 		}
 
 		static object New(Type type) { return Activator.CreateInstance(type, true); }
@@ -299,14 +300,7 @@ namespace Example
 			}
 			for (int i = 1; i < segs.Length; i++)
 			{
-				string name = segs[i];
-				int index = -1;
-				if (name.EndsWith("]"))
-				{
-					index = int.Parse(name.Substring(name.IndexOf('[') + 1).TrimEnd(']'));
-					name = name.Substring(0, name.IndexOf('['));
-				}
-				MemberInfo m = Member(type, name);
+				MemberInfo m = Member(type, Segment(segs[i], out int index));
 				value = Get(m, value);
 				type = TypeOf(m);
 				if (index >= 0)
