@@ -116,11 +116,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_go; } }
 		public Transform transform { get { return m_go.transform; } }
 		public override string name { get { return m_go.name; } set { m_go.name = value; } }
-		public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
 
 		public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -150,8 +147,6 @@ namespace UnityEngine
 			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value == null ? 0 : 1);
 			return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
 		}
-
-		public void StopAllCoroutines() { EngineLoop.coroutines.RemoveAll(c => c.owner == this); }
 	}
 
 	public sealed class Coroutine
@@ -340,7 +335,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The enabled components of type T on the active objects of the scene, in creation order.</summary>
-		public static List<T> All<T>() where T : Component
+		internal static List<T> All<T>() where T : Component
 		{
 			List<T> list = new List<T>();
 			foreach (GameObject go in objects.ToArray())

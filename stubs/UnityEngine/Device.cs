@@ -73,8 +73,6 @@ namespace UnityEngine
 		public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 		static int level;
 
-		public static int GetQualityLevel() { return level; }
-
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
 		{
 			level = Math.Max(0, Math.Min(index, names.Length - 1));

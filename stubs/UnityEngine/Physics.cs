@@ -77,7 +77,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 
-		public static Camera main { get { return EngineLoop.All<Camera>().Find(c => c.tag == "MainCamera"); } }
+		public static Camera main { get { return EngineLoop.All<Camera>().Find(c => c.gameObject.tag == "MainCamera"); } }
 
 		void Basis(out Vector3 f, out Vector3 right, out Vector3 up, out float k)
 		{

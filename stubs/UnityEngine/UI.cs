@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	public abstract class UnityEventBase { }
 
@@ -18,14 +17,7 @@ namespace UnityEngine.Events
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
-	}
+	public class UnityEvent<T0> : UnityEventBase { }
 }
 
 namespace UnityEngine.UI
@@ -62,7 +54,6 @@ namespace UnityEngine.UI
 
 	public class InputField : MonoBehaviour
 	{
-		public string text = "";
 		/// <summary>Whether the field has the focus; the host sets it.</summary>
 		public bool isFocused;
 	}

@@ -69,7 +69,7 @@ namespace UnityEngine
 	{
 		readonly Task<WebResult> task;
 
-		public readonly string url;
+		readonly string url;
 
 		public WWW(string url) : this(url, null) { }
 
@@ -84,12 +84,11 @@ namespace UnityEngine
 		/// <summary>Null on success.</summary>
 		public string error { get { return Result.error; } }
 		public string text { get { return Result.text; } }
-		public byte[] bytes { get { return Result.bytes; } }
 
 		/// <summary>Sizes the texture to the downloaded PNG; anything else gives Unity's 8x8 error texture.</summary>
 		public void LoadImageIntoTexture(Texture2D texture)
 		{
-			byte[] b = bytes;
+			byte[] b = Result.bytes;
 			bool png = b.Length >= 24 && b[0] == 137 && b[1] == 80 && b[2] == 78 && b[3] == 71;
 			texture.width = png ? b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19] : 8;
 			texture.height = png ? b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23] : 8;
@@ -137,8 +136,6 @@ namespace UnityEngine.Networking
 		public bool isDone { get { return task != null && task.IsCompleted; } }
 		public bool isNetworkError { get { return isDone && task.Result.networkError; } }
 		public bool isHttpError { get { return isDone && task.Result.status >= 400; } }
-		public long responseCode { get { return isDone ? task.Result.status : 0; } }
-		public string error { get { return isDone ? task.Result.error : null; } }
 
 		public void Dispose() { }
 	}
