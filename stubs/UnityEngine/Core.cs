@@ -158,9 +158,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class YieldInstruction { }
-
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public virtual bool isDone { get { return true; } }
 	}
@@ -428,7 +426,6 @@ namespace UnityEngine
 				if (c.yieldFrame >= Time.frameCount) continue;
 				if (c.waitFor is WWW w && !w.isDone) continue;
 				if (c.waitFor is AsyncOperation a && !a.isDone) continue;
-				if (c.waitFor is Coroutine inner && !inner.done) continue;
 				Step(c);
 			}
 		}

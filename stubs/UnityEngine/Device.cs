@@ -29,7 +29,6 @@ namespace UnityEngine
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static bool fullScreen;
 		public static Resolution currentResolution = new Resolution { width = 1280, height = 720, refreshRate = 60 };
 		public static Resolution[] resolutions = { currentResolution };
 
@@ -37,7 +36,6 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 			currentResolution = new Resolution { width = width, height = height, refreshRate = currentResolution.refreshRate };
 		}
 	}
@@ -141,13 +139,10 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public TextureFormat format;
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
-			this.format = format;
 		}
 	}
 
