@@ -54,8 +54,9 @@ namespace Example
 				switch (command)
 				{
 					case "make": case "prefab": Make(words, command == "prefab"); break;
-					case "set": Set(words[1], words[2], line.Substring(tokens[3].Index)); break;
-					case "send": Send(Find(words[1]), words[2], words.Length > 3 ? line.Substring(tokens[3].Index) : null); break;
+					case "set": Set(words[1], words[2], Rest(line, tokens, 3)); break;
+					case "send" when words[1] == "static": CallStatic(words[2], words[3], words.Length > 4 ? Rest(line, tokens, 4) : null); break;
+					case "send": Send(Find(words[1]), words[2], words.Length > 3 ? Rest(line, tokens, 3) : null); break;
 					case "click": Find(words[1]).GetComponent<Button>().onClick.Invoke(); break;
 					case "block": Block(words); break;
 					case "frames": Frames(int.Parse(words[1]), words.Length > 2 ? float.Parse(words[2], Inv) : step); break;
@@ -69,6 +70,16 @@ namespace Example
 			{
 				Console.WriteLine("host error: " + e.Message);
 			}
+			catch (TargetInvocationException e)
+			{
+				Console.WriteLine("host error: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+			}
+		}
+
+		/// <summary>The line from token i on, as written; a lone value in double quotes without them.</summary>
+		static string Rest(string line, MatchCollection tokens, int i)
+		{
+			return tokens.Count == i + 1 && tokens[i].Value.StartsWith("\"") ? tokens[i].Value.Trim('"') : line.Substring(tokens[i].Index);
 		}
 
 		void Make(string[] words, bool asset)
@@ -242,6 +253,14 @@ namespace Example
 					if (m != null) { go.SendMessage(method, Convert(arg, m.GetParameters()[0].ParameterType)); return; }
 				}
 			go.SendMessage(method, arg);
+		}
+
+		static void CallStatic(string typeName, string method, string arg)
+		{
+			MethodInfo m = FindType(typeName, typeof(object)).GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+			if (m == null) throw new ArgumentException(typeName + " has no static " + method);
+			m.Invoke(null, arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) });
 		}
 
 		static void Block(string[] words)

@@ -79,7 +79,7 @@ namespace Tests
 			Has(Rpg, "UI/Dialogue/Text Text.text = \"Then pass, friend.\"", "> print \"UI/Dialogue/Button 2\" GameObject.activeSelf", "UI/Dialogue/Button 2 GameObject.activeSelf = false");
 			Has(Rpg, "> send UI OnDialogueOption 0", "> print Hero Player.selectedTarget", "Hero Player.selectedTarget = null");
 			Has(Rpg, "Content Transform.childCount = 1", "> print \"UI/QuestLog/List/ScrollView/Content/quest 1/Label\" Text.text", "UI/QuestLog/List/ScrollView/Content/quest 1/Label Text.text = \"Wolves at the Gate\"");
-			Has(Rpg, "UI/QuestLog/QuestText Text.text = \"Drive off the grey wolves.\"");
+			Has(Rpg, "UI/QuestLog/QuestText Text.text = \"Drive off the grey wolves.\"", "> send static plyRPG_UI Load", "> print UI/QuestLog GameObject.activeSelf", "UI/QuestLog GameObject.activeSelf = false");
 		}
 
 		[Fact]
@@ -95,16 +95,27 @@ namespace Tests
 			string o = Scene.Run(Layout(false) + "make Graph plyBlox CallPlyBloxEvent\nblock Graph status plyRPG_UpdPlrStatus_Block\nblock Graph status plyRPG_UpdActionBar_Block\nframes 1\nsend Graph BloxEvent status\nsend UI OnActionButton 0\nprint UI/Status/Player GameObject.activeSelf\nprint UI/Status/Target GameObject.activeSelf");
 			Has(o, "UI/Status/Player GameObject.activeSelf = false", "> print UI/Status/Target GameObject.activeSelf", "UI/Status/Target GameObject.activeSelf = false");
 			Assert.DoesNotContain("Exception", o);
-			UnityEngine.GameObject.Find("UI/Bag").SetActive(true);
-			plyRPG.plyRPG_UI.Load();
-			Assert.False(UnityEngine.GameObject.Find("UI/Bag").activeSelf);
-			new Example.Host();
-			StringWriter log = new StringWriter();
-			TextWriter old = System.Console.Out;
-			System.Console.SetOut(log);
-			try { plyRPG.plyRPG_UI.Load(); }
-			finally { System.Console.SetOut(old); }
-			Assert.Contains("No scenes here: level rpg_ui is not loaded", log.ToString());
+			Has(Scene.Run("send static plyRPG_UI Load"), "> send static plyRPG_UI Load", "No scenes here: level rpg_ui is not loaded");
+		}
+
+		[Fact]
+		public void RebuiltListsHoldOnlyTheirNewButtons()
+		{
+			string o = Scene.Run(Layout(true) + @"frames 1
+				send UI ShowSkillsPanel true
+				send UI ShowSkillsPanel true
+				frames 1
+				print UI/Skills/Skills/Content Transform.childCount
+				print ""UI/Skills/Skills/Content/skill Heal"" GameObject.activeSelf
+				set DiaQ DiaQEngine.questManager.quests[2].accepted true
+				send UI ShowQuestLog true
+				set DiaQ DiaQEngine.questManager.quests[0].rewarded true
+				send UI UpdateQuestLogPanel
+				frames 1
+				print UI/QuestLog/List/ScrollView/Content Transform.childCount
+				print ""UI/QuestLog/List/ScrollView/Content/quest 3/Label"" Text.text");
+			Has(o, "UI/Skills/Skills/Content Transform.childCount = 2", "> print \"UI/Skills/Skills/Content/skill Heal\" GameObject.activeSelf", "UI/Skills/Skills/Content/skill Heal GameObject.activeSelf = true");
+			Has(o, "UI/QuestLog/List/ScrollView/Content Transform.childCount = 1", "> print \"UI/QuestLog/List/ScrollView/Content/quest 3/Label\" Text.text", "UI/QuestLog/List/ScrollView/Content/quest 3/Label Text.text = \"Rumours\"");
 		}
 
 		[Fact]

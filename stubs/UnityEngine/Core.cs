@@ -457,7 +457,7 @@ namespace UnityEngine
 						Gone(c);
 				if (obj is Component comp) { Gone(comp); comp.gameObject.components.Remove(comp); }
 				foreach (GameObject o in tree) { o.destroyed = true; objects.Remove(o); }
-				if (go != null) go.transform.Detach();
+				if (!ReferenceEquals(go, null)) go.transform.Detach();
 			}
 			destroyQueue.Clear();
 		}
