@@ -257,7 +257,7 @@ namespace Example
 
 		static void CallStatic(string typeName, string method, string arg)
 		{
-			MethodInfo m = FindType(typeName, typeof(object)).GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+			MethodInfo m = FindType(typeName, typeof(object)).GetMethods(BindingFlags.Public | BindingFlags.Static)
 				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
 			if (m == null) throw new ArgumentException(typeName + " has no static " + method);
 			m.Invoke(null, arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) });
