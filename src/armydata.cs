@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class armydata : MonoBehaviour
 {
@@ -173,8 +174,8 @@ public class armydata : MonoBehaviour
                 for (int e = 0; e < totalunits; e++)
                 {
                     eachunit = bigteam[e].Split('|');
-                    posx[e] = float.Parse(eachunit[0]);
-                    posy[e] = float.Parse(eachunit[1]);
+                    posx[e] = float.Parse(eachunit[0], CultureInfo.InvariantCulture);
+                    posy[e] = float.Parse(eachunit[1], CultureInfo.InvariantCulture);
 
 
                 }

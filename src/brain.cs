@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Security.Cryptography;
@@ -76,10 +77,10 @@ public class brain : MonoBehaviour
         form.AddField("bid", battleid);
         form.AddField("eid", eventid);
         form.AddField("sid", sequenceid);
-        form.AddField("acx", mylocation.x.ToString());
-        form.AddField("acy", mylocation.y.ToString());
-        form.AddField("acz", mylocation.z.ToString());
-        form.AddField("tmr", actiontime.ToString());
+        form.AddField("acx", mylocation.x.ToString(CultureInfo.InvariantCulture));
+        form.AddField("acy", mylocation.y.ToString(CultureInfo.InvariantCulture));
+        form.AddField("acz", mylocation.z.ToString(CultureInfo.InvariantCulture));
+        form.AddField("tmr", actiontime.ToString(CultureInfo.InvariantCulture));
         form.AddField("ida", actorobject);
         form.AddField("ide", engagedto);
         form.AddField("aid", actor);
@@ -103,12 +104,12 @@ public class brain : MonoBehaviour
 
     public void buildCreateChain()
     {
-        outgoingChain = "1|" + actorobject + "|" + mylocation.x.ToString() + "|" + mylocation.y.ToString() + "|" + mylocation.z.ToString() + "|" + actortype.ToString() + "|" + actorlevel.ToString() + "|" + actiontime.ToString() + "|" + sequenceid.ToString();
+        outgoingChain = "1|" + actorobject + "|" + mylocation.x.ToString(CultureInfo.InvariantCulture) + "|" + mylocation.y.ToString(CultureInfo.InvariantCulture) + "|" + mylocation.z.ToString(CultureInfo.InvariantCulture) + "|" + actortype.ToString() + "|" + actorlevel.ToString() + "|" + actiontime.ToString(CultureInfo.InvariantCulture) + "|" + sequenceid.ToString();
 
     }
     public void buildKillChain()
     {
-        outgoingChain = "2|" + actorobject + "|0|0|0|" + actortype.ToString() +"|0|" + actiontime.ToString() + "|" + sequenceid.ToString() ;
+        outgoingChain = "2|" + actorobject + "|0|0|0|" + actortype.ToString() +"|0|" + actiontime.ToString(CultureInfo.InvariantCulture) + "|" + sequenceid.ToString() ;
 
     }
 

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Security.Cryptography;
@@ -72,7 +73,7 @@ public class brainBuildings : MonoBehaviour
         form.AddField("worldx", posx);
         form.AddField("worldy", posy);
         form.AddField("worldz", posz);
-        form.AddField("timer", actiontime.ToString());
+        form.AddField("timer", actiontime.ToString(CultureInfo.InvariantCulture));
         form.AddField("idobject", idobject);
         form.AddField("idtarget", idtarget);
                              

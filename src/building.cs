@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using System;
+using System.Globalization;
 public class building : MonoBehaviour
 {
     public int comtype;
@@ -76,9 +77,9 @@ public class building : MonoBehaviour
         form.AddField("bn", currentbuildingname);
         form.AddField("bld", currentbuildingid);
         form.AddField("lvl", currentbuildinglevel);
-        form.AddField("px", currentbuildingposx.ToString());
-        form.AddField("py", currentbuildingposy.ToString());
-        form.AddField("pz", currentbuildingposz.ToString());
+        form.AddField("px", currentbuildingposx.ToString(CultureInfo.InvariantCulture));
+        form.AddField("py", currentbuildingposy.ToString(CultureInfo.InvariantCulture));
+        form.AddField("pz", currentbuildingposz.ToString(CultureInfo.InvariantCulture));
         form.AddField("st", currentbuildingstate);
         form.AddField("pp", playerpower);
 
@@ -120,8 +121,8 @@ public class building : MonoBehaviour
        
         form.AddField("bn", currentbuildingname);
         form.AddField("lvl", currentbuildinglevel);
-        form.AddField("px", currentbuildingposx.ToString());
-        form.AddField("pz", currentbuildingposz.ToString());
+        form.AddField("px", currentbuildingposx.ToString(CultureInfo.InvariantCulture));
+        form.AddField("pz", currentbuildingposz.ToString(CultureInfo.InvariantCulture));
         form.AddField("st", currentbuildingstate);
         
         WWW download = new WWW(finalurl, form);
@@ -156,7 +157,7 @@ public class building : MonoBehaviour
 
         form.AddField("uuid", this.uniqueguid);
         
-        form.AddField("vl", value.ToString());
+        form.AddField("vl", value.ToString(CultureInfo.InvariantCulture));
 
 
         WWW download = new WWW(finalurl, form);

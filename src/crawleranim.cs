@@ -40,7 +40,7 @@ public class crawleranim : MonoBehaviour
             	if (speed > minSpeedDetect)
             	{ meshAnimator.Play(1); }
             }
-            else
+            else if (speed <= minSpeedDetect)
             { meshAnimator.PlayQueued("Idle"); }
             break;
           

@@ -39,7 +39,7 @@ public class enragedanim : MonoBehaviour
             	if (speed > minSpeedDetect)
             	{ meshAnimator.Play(1); }
             }
-            else
+            else if (speed <= minSpeedDetect)
             { meshAnimator.PlayQueued("Idle_01"); }
             break;
           

@@ -199,7 +199,9 @@ public string getMD5(string input)
 IEnumerator addAccountX() {
 	int randomNumber = Random.Range(100, 99999);
 	resultado = SystemInfo.deviceName.ToString() + SystemInfo.deviceModel.ToString() + SystemInfo.deviceType.ToString() + randomNumber.ToString();
-	uniqueguid = getMD5(resultado); 
+	byte[] secret = new byte[16];
+	using (RandomNumberGenerator rng = RandomNumberGenerator.Create()) { rng.GetBytes(secret); }
+	uniqueguid = getMD5(resultado + System.BitConverter.ToString(secret)); 
 	
 	string finalurl;
 if ( comtype == 0 )
@@ -279,7 +281,7 @@ else if ( comtype == 1)
 	WWWForm form = new WWWForm();
 	form.AddField("name", SystemInfo.deviceName + " " + SystemInfo.deviceType.ToString());
 	form.AddField("device", SystemInfo.deviceModel);
-	form.AddField("cpu", SystemInfo.processorType.ToString() + " " + SystemInfo.processorCount.ToString() + " " + SystemInfo.processorCount.ToString());
+	form.AddField("cpu", SystemInfo.processorType.ToString() + " " + SystemInfo.processorCount.ToString() + " " + SystemInfo.processorFrequency.ToString());
 	form.AddField("memory", SystemInfo.systemMemorySize.ToString());
 	form.AddField("os", SystemInfo.operatingSystem);
 		WWW download = new WWW(finalurl, form);

@@ -47,7 +47,7 @@ public class gunneranim : MonoBehaviour {
 					meshAnimator.Play( 1 );
 				}
 				}
-			else {
+			else if( speed < minSpeedDetect ) {
 				   meshAnimator.PlayQueued( "gunner_idle" );
 				   
 				 }

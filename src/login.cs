@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -219,7 +220,7 @@ public class login : MonoBehaviour
     IEnumerator addAccount()
     {
 
-        byte[] randomBytes = new byte[4];
+        byte[] randomBytes = new byte[16];
         using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
         {
             rng.GetBytes(randomBytes);
@@ -227,7 +228,7 @@ public class login : MonoBehaviour
         int randomNumber = 100 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 99899);
         resultado = (SystemInfo.deviceName + SystemInfo.deviceModel + SystemInfo.deviceType + randomNumber);
         
-        uniqueguid = getMD5(resultado);
+        uniqueguid = getMD5(resultado + BitConverter.ToString(randomBytes));
 
         string finalurl;
         if (comtype == 0)
@@ -391,7 +392,7 @@ public class login : MonoBehaviour
         form.AddField("worldx", posx);
         form.AddField("worldy", posy);
         form.AddField("worldz", posz);
-        form.AddField("timer", actiontime.ToString());
+        form.AddField("timer", actiontime.ToString(CultureInfo.InvariantCulture));
 
         form.AddField("idobject", idobject);
         form.AddField("idtarget", idtarget);
@@ -627,10 +628,10 @@ public class login : MonoBehaviour
                 battlekilled[i] = dataeach[2];
                 battlelevel[i] = int.Parse(dataeach[3]);
                 battletype[i] = int.Parse(dataeach[4]);
-                battleposx[i] = float.Parse(dataeach[5]);
-                battleposy[i] = float.Parse(dataeach[6]);
-                battleposz[i] = float.Parse(dataeach[7]);
-                battletimecode[i] = float.Parse(dataeach[8]);
+                battleposx[i] = float.Parse(dataeach[5], CultureInfo.InvariantCulture);
+                battleposy[i] = float.Parse(dataeach[6], CultureInfo.InvariantCulture);
+                battleposz[i] = float.Parse(dataeach[7], CultureInfo.InvariantCulture);
+                battletimecode[i] = float.Parse(dataeach[8], CultureInfo.InvariantCulture);
                 battleeffect[i] = int.Parse(dataeach[9]);
                 battledamage[i] = int.Parse(dataeach[10]);
 
@@ -673,8 +674,8 @@ public class login : MonoBehaviour
         form.AddField("bn", currentbuildingname);
         form.AddField("bld", currentbuildingid);
         form.AddField("lvl", currentbuildinglevel);
-        form.AddField("px", currentbuildingposx.ToString());
-        form.AddField("pz", currentbuildingposz.ToString());
+        form.AddField("px", currentbuildingposx.ToString(CultureInfo.InvariantCulture));
+        form.AddField("pz", currentbuildingposz.ToString(CultureInfo.InvariantCulture));
         form.AddField("st", currentbuildingstate);
         
 
@@ -924,8 +925,8 @@ public class login : MonoBehaviour
                     buildingid[i] = int.Parse(dataeach[0]);
                     buildingname[i] = dataeach[1];
                     buildinglevel[i] = int.Parse(dataeach[2]);
-                    buildingposx[i] = float.Parse(dataeach[3]);
-                    buildingposz[i] = float.Parse(dataeach[4]);
+                    buildingposx[i] = float.Parse(dataeach[3], CultureInfo.InvariantCulture);
+                    buildingposz[i] = float.Parse(dataeach[4], CultureInfo.InvariantCulture);
                     buildingstate[i] = int.Parse(dataeach[5]);
                     buildingstarted[i] = dataeach[6];
                     buildingcomplete[i] = int.Parse(dataeach[7]);
@@ -1035,8 +1036,8 @@ public class login : MonoBehaviour
                     buildingid[i] = int.Parse(dataeach[0]);
                     buildingname[i] = dataeach[1];
                     buildinglevel[i] = int.Parse(dataeach[2]);
-                    buildingposx[i] = float.Parse(dataeach[3]);
-                    buildingposz[i] = float.Parse(dataeach[4]);
+                    buildingposx[i] = float.Parse(dataeach[3], CultureInfo.InvariantCulture);
+                    buildingposz[i] = float.Parse(dataeach[4], CultureInfo.InvariantCulture);
                     buildingstate[i] = int.Parse(dataeach[5]);
                     buildingstarted[i] = dataeach[6];
                     buildingcomplete[i] = int.Parse(dataeach[7]);
@@ -1164,7 +1165,7 @@ public class login : MonoBehaviour
         form.AddField("pir", apocexperience);
         form.AddField("pnl", attackerxp);
         form.AddField("scr", attackerscore);
-        form.AddField("at", actiontime.ToString());
+        form.AddField("at", actiontime.ToString(CultureInfo.InvariantCulture));
         form.AddField("vd", defenderxp);
         
         
@@ -1292,7 +1293,7 @@ public class login : MonoBehaviour
         form.AddField("acr", attackercrystals);
         form.AddField("dxp", defenderxp);
         form.AddField("dsc", defenderscore);
-        form.AddField("tmr", battletime.ToString());
+        form.AddField("tmr", battletime.ToString(CultureInfo.InvariantCulture));
         form.AddField("acy", playertrophies);
         form.AddField("dcy", enemytrophies);
         form.AddField("bru", bonusrecused);
@@ -1454,8 +1455,8 @@ public class login : MonoBehaviour
                     buildingid[i] = int.Parse(dataeach[0]);
                     buildingname[i] = dataeach[1];
                     buildinglevel[i] = int.Parse(dataeach[2]);
-                    buildingposx[i] = float.Parse(dataeach[3]);
-                    buildingposz[i] = float.Parse(dataeach[4]);
+                    buildingposx[i] = float.Parse(dataeach[3], CultureInfo.InvariantCulture);
+                    buildingposz[i] = float.Parse(dataeach[4], CultureInfo.InvariantCulture);
                     buildingstate[i] = int.Parse(dataeach[5]);
                     buildingstarted[i] = dataeach[6];
                     buildingcomplete[i] = int.Parse(dataeach[7]);

@@ -51,7 +51,7 @@ public class mutantanim : MonoBehaviour
 
 			case State.Normal:
 				// Switches to walk only when speed changed this frame and exceeds minSpeedDetect.
-				// An unchanged speed queues idle instead.
+				// An unchanged speed at or below it queues idle instead.
 				if (speed != prevSpeedDetect)
 				{
 					prevSpeedDetect = speed;
@@ -59,7 +59,7 @@ public class mutantanim : MonoBehaviour
 					if (speed > minSpeedDetect)
 						meshAnimator.Play("walk");
 				}
-				else
+				else if (speed <= minSpeedDetect)
 				{
 					meshAnimator.PlayQueued("idel");
 				}

@@ -59,7 +59,7 @@ public class newanimcontroller : MonoBehaviour
 					else
 						meshAnimator.Play(1);
 				}
-				else
+				else if (speed < minSpeedDetect)
 				{
 					meshAnimator.PlayQueued("assault_idle");
 				}

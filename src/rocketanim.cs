@@ -44,7 +44,7 @@ public class rocketanim : MonoBehaviour
                         meshAnimator.Play(1);
 
                 }
-                else {
+                else if (speed <= minSpeedDetect) {
 
                     meshAnimator.PlayQueued("rocket_idle");
 

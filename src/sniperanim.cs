@@ -56,7 +56,7 @@ public class sniperanim : MonoBehaviour
                     }
 
                 }
-                else {
+                else if (speed < minSpeedDetect) {
 
                     meshAnimator.PlayQueued("sniper_idle");
 

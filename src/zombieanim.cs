@@ -44,7 +44,7 @@ public class zombieanim : MonoBehaviour
                         meshAnimator.Play(1);
 
                 }
-                else {
+                else if (speed <= minSpeedDetect) {
 
                     meshAnimator.PlayQueued("TZ_aggresive_idle_A");
 

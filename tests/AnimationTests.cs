@@ -23,11 +23,14 @@ namespace Tests
 			foreach (string[] u in Units)
 			{
 				Assert.Contains("[MeshAnimator] " + u[0] + " plays " + u[1], moving);
+				// a steady walk keeps its clip: no idle is queued while the unit moves
+				Assert.Contains(u[0] + " MeshAnimator.currentAnimation.name = \"" + u[1] + "\"", moving.Substring(0, moving.IndexOf("> set Gunner moveto.speed 0")));
 				Assert.Contains("> send " + u[0] + " actorattack\n[MeshAnimator] " + u[0] + " plays " + u[2] + "\n> send " + u[0] + " actordied\n[MeshAnimator] " + u[0] + " plays " + u[3], Anim);
 				Assert.Contains(u[0] + " MeshAnimator.currentAnimation.name = \"" + u[3] + "\"", Anim);
 			}
-			Assert.Contains("Gunner MeshAnimator.queuedAnimations = [\"gunner_idle\"]\n> frames 3 0.125\n[MeshAnimator] Gunner plays gunner_idle", Anim);
-			Assert.Contains("Crawler crawleranim.currframe = 3", Anim);
+			Assert.Contains("Gunner MeshAnimator.queuedAnimations = []\n> frames 3 0.125\n> print", Anim);
+			Assert.Contains("Rocket MeshAnimator.currentAnimation.name = \"rocket_walk\"\nRocket MeshAnimator.queuedAnimations = [\"rocket_idle\"]", Anim);
+			Assert.Contains("Crawler crawleranim.currframe = 6", Anim);
 			// dead: the frames after actordied play nothing, though the units move again
 			Assert.Contains("> frames 4 0.125\n> print Gunner MeshAnimator.currentAnimation.name\n", Anim);
 		}
@@ -35,7 +38,7 @@ namespace Tests
 		[Fact]
 		public void OnlySomeControllersPlayClipZeroBelowTheThreshold()
 		{
-			Assert.Contains("> frames 2 0.125\n[MeshAnimator] Gunner plays gunner_idle\n[MeshAnimator] Sniper plays sniper_idle\n[MeshAnimator] Assault plays assault_idle\n> print", Anim);
+			Assert.Contains("> frames 3 0.125\n[MeshAnimator] Gunner plays gunner_idle\n[MeshAnimator] Sniper plays sniper_idle\n[MeshAnimator] Assault plays assault_idle\n> print", Anim);
 			string o = Scene.Run(@"make C CharacterControllerBase moveto MeshAnimator crawleranim
 				set C crawleranim.chara C
 				set C crawleranim.meshAnimator C
