@@ -181,6 +181,7 @@ if(!string.IsNullOrEmpty(download.error))
 		yomero = devgraphics;
 		BloxEvent("AccountCreated");
     } else if ( kecode.StartsWith("X02", System.StringComparison.Ordinal) ) { BloxEvent("UsernameTaken"); } else { BloxEvent("unknownError"); }
+	download.Dispose();
 	}
 
 public string getMD5(string input)
@@ -188,6 +189,7 @@ public string getMD5(string input)
     MD5 md5 = System.Security.Cryptography.MD5.Create();
     byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
     byte[] hash = md5.ComputeHash(inputBytes);
+    md5.Dispose();
     StringBuilder sb = new StringBuilder();
     for (int i = 0; i < hash.Length; i++)
     {
@@ -236,6 +238,7 @@ else if ( comtype == 1)
 		if( !string.IsNullOrEmpty(download.error) )
 			{ BloxEvent("mainerror"); } else { 
 		kecode = download.text; BloxEvent("newaccount"); }
+		download.Dispose();
 	}
 	
 IEnumerator checkServiceStatus()
@@ -286,6 +289,7 @@ else if ( comtype == 1)
 	form.AddField("os", SystemInfo.operatingSystem);
 		WWW download = new WWW(finalurl, form);
 		yield return download;
+		download.Dispose();
     }
 		
 }

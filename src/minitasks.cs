@@ -83,6 +83,7 @@ public class minitasks : MonoBehaviour
 		{
 			BloxEvent("goodluck");
         }
+		www.Dispose();
     }
 
     public void CheckThisOut()

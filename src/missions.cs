@@ -90,6 +90,7 @@ public class missions : MonoBehaviour
 		// Any selectedmission outside 1..10 leaves missionxp at 0. It also leaves missionswin
 		// untouched.
 		missionxp = 0;
+		tempxp = 0;
 
 		if(selectedmission == 1)
 		{
@@ -203,7 +204,7 @@ public class missions : MonoBehaviour
 		}
 
 		// oldval persists between calls, so an out-of-range selectedmission can reuse a previous
-		// mission's oldval. tempxp is likewise reused from that earlier call.
+		// mission's oldval; tempxp is reset above, so that call still grants no XP.
 		if(oldval == 1)
 		{
 			missionxp = tempxp;

@@ -183,5 +183,6 @@ public class newscast : MonoBehaviour
 				BloxEvent("nonews");
 			}
 		}
+		download.Dispose();
 	}
 }

@@ -129,6 +129,7 @@ public class playercontent : MonoBehaviour
                BloxEvent("NoMatches");
            }
         }
+        download.Dispose();
     }
 
     /// <summary>
@@ -185,6 +186,7 @@ public class playercontent : MonoBehaviour
             }
             
         }
+        download.Dispose();
     }
 
     /// <summary>

@@ -100,6 +100,7 @@ public class unitsdata : MonoBehaviour
 
             }
         }
+        download.Dispose();
     }
 
     public void updateCurrentValues(int i)
