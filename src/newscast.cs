@@ -80,6 +80,7 @@ public class newscast : MonoBehaviour
 			{
 				if(imageindex==1)
 				{
+					Destroy(texa);
 					// The 4x4 size is a placeholder; LoadImageIntoTexture resizes it to the image.
 					texa = new Texture2D(4, 4, TextureFormat.RGB24, false);
 					www.LoadImageIntoTexture(texa);
@@ -87,18 +88,21 @@ public class newscast : MonoBehaviour
 				}
 				else if(imageindex==3)
 				{
+					Destroy(texc);
 					texc = new Texture2D(4, 4, TextureFormat.RGB24, false);
 					www.LoadImageIntoTexture(texc);
 					BloxEvent("imageloadedc");
 				}
 				else if(imageindex==2)
 				{
+					Destroy(texb);
 					texb = new Texture2D(4, 4, TextureFormat.RGB24, false);
 					www.LoadImageIntoTexture(texb);
 					BloxEvent("imageloadedb");
 				}
 				else if(imageindex==4)
 				{
+					Destroy(texd);
 					texd = new Texture2D(4, 4, TextureFormat.RGB24, false);
 					www.LoadImageIntoTexture(texd);	
 					BloxEvent("imageloadedd");
