@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 using plyBloxKit;
 using UnityEngine.Advertisements;
-using Advertisements;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using FSG.MeshAnimator;

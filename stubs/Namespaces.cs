@@ -5,7 +5,6 @@ namespace Easy.Events.Goodies { }
 namespace plyPool { }
 namespace MyBox { }
 namespace DarkTonic.MasterAudio { }
-namespace Advertisements { }
 namespace UnityEngine.Advertisements { }
 namespace ChartboostSDK { }
 namespace UnityEngine.SceneManagement { }
