@@ -26,9 +26,7 @@ public class explosionrays : MonoBehaviour
     {
         var pos = transform.position;
         
-        bool InSightTEST = (detectionmode == 1);
-      
-        if (InSightTEST)
+        if (detectionmode == 1)
         {
             numFound = Physics.OverlapSphereNonAlloc(pos, detectionradius, overlapResultsRocket, 1 << 27);
 
