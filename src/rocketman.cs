@@ -14,7 +14,7 @@ public class rocketman : MonoBehaviour
 
         DOTween.Init();
 
-		transform.DOMove(new Vector3(targetlocation.x, targetlocation.y, targetlocation.z), timetogo, false);		
+		transform.DOMove(targetlocation, timetogo, false);		
 
     }
 
