@@ -499,10 +499,7 @@ public class login : MonoBehaviour
     public string testReturn()
     {
 
-        string myreturn;
-        myreturn = "This is the return value";
-
-        return myreturn;
+        return "This is the return value";
     }
 
     IEnumerator addBattle(int idenemy)
