@@ -200,7 +200,7 @@ public string getMD5(string input)
 
 IEnumerator addAccountX() {
 	int randomNumber = Random.Range(100, 99999);
-	resultado = SystemInfo.deviceName.ToString() + SystemInfo.deviceModel.ToString() + SystemInfo.deviceType.ToString() + randomNumber.ToString();
+	resultado = SystemInfo.deviceName + SystemInfo.deviceModel + SystemInfo.deviceType.ToString() + randomNumber.ToString();
 	byte[] secret = new byte[16];
 	using (RandomNumberGenerator rng = RandomNumberGenerator.Create()) { rng.GetBytes(secret); }
 	uniqueguid = getMD5(resultado + System.BitConverter.ToString(secret)); 
